@@ -6,7 +6,6 @@ using System.ComponentModel;
 
 namespace SolleNix
 {
-   using Matrox.StaticManagers;
 
 	/// <summary>
     /// A TextBox derived control use to capture keys key combinations to use 
@@ -326,23 +325,23 @@ namespace SolleNix
 			symbolTable.Add(Keys.OemQuotes,"\"");
 			symbolTable.Add(Keys.OemSemicolon,";");
 			symbolTable.Add(Keys.Oemtilde,"~");
-			string s = StaticManagers.StringManager.GetString("Key.Ctrl");
+			string s = ResourceStrings.resourceManager.GetString("Key.Ctrl");
 			symbolTable.Add(Keys.ControlKey,s);
-			s = StaticManagers.StringManager.GetString("Key.Alt");
+			s = ResourceStrings.resourceManager.GetString("Key.Alt");
 			symbolTable.Add(Keys.Menu,s);
-			s = StaticManagers.StringManager.GetString("Key.Shift");
+			s = ResourceStrings.resourceManager.GetString("Key.Shift");
 			symbolTable.Add(Keys.ShiftKey,s);
-			s = StaticManagers.StringManager.GetString("Key.None");
+			s = ResourceStrings.resourceManager.GetString("Key.None");
 			symbolTable.Add(Keys.None, s);
 		}
 
 		private void InitializeBaseMessageTable()
 		{
-			string s = StaticManagers.StringManager.GetString("GenericError.ModifierNeeded");
+			string s = ResourceStrings.resourceManager.GetString("GenericError.ModifierNeeded");
 			messageTable.Add(ErrorMessageID.ModifierNeeded,s);
-			s = StaticManagers.StringManager.GetString("GenericError.ShiftFunctionKey");
+			s = ResourceStrings.resourceManager.GetString("GenericError.ShiftFunctionKey");
 			messageTable.Add(ErrorMessageID.ShiftFunctionKey,s);
-			s = StaticManagers.StringManager.GetString("GenericError.KeyReservedForWindowsFunction");
+			s = ResourceStrings.resourceManager.GetString("GenericError.KeyReservedForWindowsFunction");
 			messageTable.Add(ErrorMessageID.KeyReservedForWindowsFunction,s);
 		}
 

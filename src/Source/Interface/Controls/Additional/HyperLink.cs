@@ -259,7 +259,7 @@ public class ImageLinkPanel : System.Windows.Forms.Panel
     /// </summary>
     public void ClickIfSelectable()
     {
-        if ( this.CanSelect )
+        if ( m_linkLabelInternal.CanSelect )
         {
             OnClick( new System.EventArgs() );
         }
