@@ -38,6 +38,11 @@ static class Drive
         return provider.GetError(control);
     }
 
+    public static string GenericError(string name)
+    {
+        return ResourceStrings.resourceManager.GetString("GenericError." + name);
+    }
+
     public static Bitmap Paint(Control control, string handler)
     {
         var bitmap = new Bitmap(control.Width, control.Height);

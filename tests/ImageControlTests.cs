@@ -153,4 +153,11 @@ public class ImageControlTests
         Assert.False((bool)Drive.Call(panel, "GetStyle", ControlStyles.AllPaintingInWmPaint));
         Assert.False((bool)Drive.Call(panel, "GetStyle", ControlStyles.DoubleBuffer));
     }
+
+    [Fact]
+    public void ResourceStringsReadsTheLibrarysStrings()
+    {
+        Assert.Equal("Ctrl + ", ResourceStrings.resourceManager.GetString("Key.Ctrl"));
+        Assert.Equal("None", ResourceStrings.resourceManager.GetString("Key.None"));
+    }
 }

@@ -1,0 +1,51 @@
+using System;
+using System.Windows.Forms;
+using Xunit;
+
+public class HotkeyTextBoxTests
+{
+    [Fact]
+    public void CapturesAndValidatesUnderItsOwnNames()
+    {
+        var box = new HotkeyTextBox();
+        var pressed = Keys.None;
+        box.HotkeyPressed += (sender, e) => pressed = e.KeyData;
+
+        Drive.Type(box, Keys.Control | Keys.Shift | Keys.A);
+        Assert.Equal("Ctrl + Shift + A", box.Text);
+        Assert.True(box.IsValidHotkey);
+        Assert.Equal(Keys.Control | Keys.Shift | Keys.A, pressed);
+        box.KeyNameAdd(Keys.F5, "Refresh");
+        Assert.Equal("Ctrl + Refresh", box.KeyConvert(new KeyEventArgs(Keys.Control | Keys.F5)));
+
+        Drive.Type(box, Keys.A);
+        Assert.False(box.IsValidHotkey);
+        Assert.Equal(Drive.GenericError("ModifierNeeded"), Drive.Error(box, "ax"));
+        Drive.Type(box, Keys.Shift | Keys.A);
+        Assert.Equal(Drive.GenericError("ShiftFunctionKey"), Drive.Error(box, "ax"));
+        Drive.Type(box, Keys.Control | Keys.C);
+        Assert.Equal(Drive.GenericError("KeyReservedForWindowsFunction"), Drive.Error(box, "ax"));
+        box.ReservedKeysRemove(Keys.Control | Keys.C);
+        Drive.Type(box, Keys.Control | Keys.C);
+        Assert.True(box.IsValidHotkey);
+
+        box.ReservedKeysAdd(Keys.Control | Keys.B, "Taken by Bold");
+        Drive.Type(box, Keys.Control | Keys.B);
+        Assert.Equal("Taken by Bold", Drive.Error(box, "ax"));
+        box.AddErrorMessage(7, "Taken by the editor");
+        box.ReservedKeysAdd(Keys.Control | Keys.E, 7);
+        Drive.Type(box, Keys.Control | Keys.E);
+        Assert.Equal("Taken by the editor", Drive.Error(box, "ax"));
+        Assert.Throws<ArgumentOutOfRangeException>(() => box.ReservedKeysAdd(Keys.Control | Keys.F, 8));
+
+        box.AddErrorMessage(HotkeyTextBox.ErrorMessageID.ModifierNeeded, "Hold Ctrl");
+        Drive.Type(box, Keys.A);
+        Assert.Equal("Hold Ctrl", Drive.Error(box, "ax"));
+        box.CtrlNeeded = false;
+        Drive.Type(box, Keys.A);
+        Assert.Equal("", Drive.Error(box, "ax"));
+        box.UseDefaultModifierNeededCheck = false;
+        Drive.Type(box, Keys.A);
+        Assert.True(box.IsValidHotkey);
+    }
+}
