@@ -1,11 +1,12 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using SolleNix;
 using Xunit;
 
 public class ImageControlTests
 {
-    static readonly int Red = Color.Red.ToArgb(), Blue = Color.Blue.ToArgb();
+    static readonly int Red = Color.Red.ToArgb(), Blue = Color.Blue.ToArgb(), Green = Color.Lime.ToArgb();
 
     [Fact]
     public void ImageLinkPanelRaisesClickFromThePictureTheLinkAndTheKeyboard()
@@ -134,6 +135,36 @@ public class ImageControlTests
         Color drawn = Drive.Paint(button, "OnPaint").GetPixel(10, 10);
         Assert.InRange(drawn.A, 127, 128);
         Assert.InRange(drawn.R, 250, 255);
+    }
+
+    [Fact]
+    public void WatermarkPanelDrawsTheImageWhereItsLocationPutsIt()
+    {
+        var panel = new WatermarkPanel { Size = new Size(200, 150) };
+        panel.SetWatermarkImage(Drive.Filled(40, 40, Color.Lime));
+        var cases = new[]
+        {
+            Tuple.Create(WatermarkImageLocation.BottomRight, new Rectangle(160, 110, 40, 40)),
+            Tuple.Create(WatermarkImageLocation.BottomLeft, new Rectangle(0, 110, 40, 40)),
+            Tuple.Create(WatermarkImageLocation.TopLeft, new Rectangle(0, 0, 40, 40)),
+            Tuple.Create(WatermarkImageLocation.TopRight, new Rectangle(160, 0, 40, 40)),
+            Tuple.Create(WatermarkImageLocation.Center, new Rectangle(80, 55, 40, 40)),
+        };
+        foreach (var place in cases)
+        {
+            if (place.Item1 != WatermarkImageLocation.BottomRight)
+                panel.SetWatermarkLocation(place.Item1);
+            Bitmap drawn = Drive.Paint(panel, "OnPaintBackground");
+            Rectangle image = place.Item2;
+            Assert.Equal(Green, drawn.GetPixel(image.Left, image.Top).ToArgb());
+            Assert.Equal(Green, drawn.GetPixel(image.Right - 1, image.Bottom - 1).ToArgb());
+            Assert.NotEqual(Green, drawn.GetPixel((image.Left + 100) % 200, (image.Top + 75) % 150).ToArgb());
+        }
+
+        panel.SetWatermarkLocation(WatermarkImageLocation.Tiled);
+        Bitmap tiled = Drive.Paint(panel, "OnPaintBackground");
+        foreach (var point in new[] { new Point(0, 0), new Point(199, 0), new Point(0, 149), new Point(199, 149), new Point(100, 75) })
+            Assert.Equal(Green, tiled.GetPixel(point.X, point.Y).ToArgb());
     }
 
     [Fact]

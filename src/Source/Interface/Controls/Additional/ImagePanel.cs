@@ -124,7 +124,6 @@ public class WatermarkPanel : System.Windows.Forms.UserControl
         {
             // Draw with a color we're sure is correct.
             args.Graphics.Clear( nearestColor );
-            return;
         }
         else
         {
