@@ -75,4 +75,55 @@ public class HotKeyControlTests
         Drive.Type(box, Keys.A);
         Assert.True(box.ValidKey);
     }
+
+    [Fact]
+    public void SystemKeysClearCancelValidateAndMoveOn()
+    {
+        var box = new HotKeyControl();
+        int cleared = 0, cancelled = 0, entered = 0, tabbed = 0;
+        box.ClearOperation += delegate { cleared++; };
+        box.CancelOperation += delegate { cancelled++; };
+        box.EnterOperation += delegate { entered++; };
+        box.TabOperation += delegate { tabbed++; };
+
+        box.Hotkey = new KeyEventArgs(Keys.Control | Keys.B);
+        Drive.Type(box, Keys.A);
+        Drive.Type(box, Keys.Escape);
+        Assert.Equal("Ctrl + B", box.Text);
+        Assert.True(box.ValidKey);
+        Assert.Equal(1, cancelled);
+
+        Drive.Type(box, Keys.Delete);
+        Assert.Equal("None", box.Text);
+        Assert.Equal(Keys.None, box.Hotkey.KeyData);
+        Assert.Equal(1, cleared);
+
+        Drive.Press(box, Keys.Control | Keys.D);
+        Assert.False(box.ValidKey);
+        Drive.Type(box, Keys.Return);
+        Assert.True(box.ValidKey);
+        Assert.Equal(1, entered);
+        Drive.Type(box, Keys.Tab);
+        Assert.Equal(1, tabbed);
+
+        box.SetSystemKey(Keys.F9);
+        Drive.Type(box, Keys.F9);
+        Assert.Equal("Alt + F9", box.Text);
+
+        Drive.Press(box, Keys.Control | Keys.ControlKey);
+        Assert.Equal("Ctrl + ", box.Text);
+        Drive.Call(box, "OnLeave", EventArgs.Empty);
+        Assert.Equal("None", box.Text);
+
+        box.HandleClear = false;
+        box.HandleAbort = false;
+        Drive.Type(box, Keys.Control | Keys.D);
+        Drive.Type(box, Keys.Delete);
+        Assert.Equal("Ctrl + D", box.Text);
+        Assert.Equal(2, cleared);
+        Drive.Type(box, Keys.A);
+        Drive.Type(box, Keys.Escape);
+        Assert.Equal("A", box.Text);
+        Assert.Equal(2, cancelled);
+    }
 }

@@ -48,4 +48,47 @@ public class HotkeyTextBoxTests
         Drive.Type(box, Keys.A);
         Assert.True(box.IsValidHotkey);
     }
+
+    [Fact]
+    public void SystemKeysRaiseItsOwnEvents()
+    {
+        var box = new HotkeyTextBox();
+        int released = 0, cleared = 0, escaped = 0, reset = 0;
+        box.HotkeyReleased += delegate { released++; };
+        box.Cleared += delegate { cleared++; };
+        box.Escaped += delegate { escaped++; };
+        box.ResetPerformed += delegate { reset++; };
+
+        box.Hotkey = new KeyEventArgs(Keys.Control | Keys.B);
+        Drive.Type(box, Keys.A);
+        Drive.Type(box, Keys.Escape);
+        Assert.Equal("Ctrl + B", box.Text);
+        Assert.Equal(1, cleared);
+        Drive.Type(box, Keys.Delete);
+        Assert.Equal("None", box.Text);
+        Assert.Equal(1, released);
+        Drive.Type(box, Keys.Tab);
+        Assert.Equal(1, escaped);
+
+        box.AddSpecialPressed(Keys.F9);
+        Drive.Type(box, Keys.F9);
+        Assert.Equal("Alt + F9", box.Text);
+        box.Reset();
+        Assert.Equal("None", box.Text);
+        Assert.Equal(1, reset);
+        Drive.Press(box, Keys.Control | Keys.ControlKey);
+        Drive.Call(box, "OnLeave", EventArgs.Empty);
+        Assert.Equal("None", box.Text);
+        Assert.Equal(2, reset);
+
+        box.UseShiftPlusFunctionKey = false;
+        box.ShiftNeeded = false;
+        Drive.Type(box, Keys.Control | Keys.D);
+        Drive.Type(box, Keys.Delete);
+        Assert.Equal("Ctrl + D", box.Text);
+        Drive.Type(box, Keys.A);
+        Drive.Type(box, Keys.Escape);
+        Assert.Equal("A", box.Text);
+        Assert.Equal(2, cleared);
+    }
 }

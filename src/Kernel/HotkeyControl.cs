@@ -463,6 +463,7 @@ public class HotkeyTextBox : TextBox {
     ao = true;
     aq = new KeyEventArgs( Keys.None );
     OnHotkeyChange( new KeyEventArgs( Keys.None ) );
+    OnResetPerformed( new EventArgs() );
   }
 
   /// <summary>

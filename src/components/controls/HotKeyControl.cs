@@ -863,6 +863,7 @@ namespace SolleNix
 					break;
 				case Keys.Return:
 					VerifyKeys();
+					OnEnterOperation(new EventArgs());
 					break;
 				case Keys.Tab:
 					OnTabOperation(new EventArgs());
