@@ -42,11 +42,13 @@ public class ImageControlTests
         Image image = Drive.Filled(32, 32, Color.Red), hover = Drive.Filled(32, 32, Color.Blue);
         panel.SetImage(image);
         panel.SetHoverImage(hover);
+        panel.SetHoverImage(hover);
         var picture = (PictureBox)panel.Controls[0];
         var link = (LinkLabel)panel.Controls[1];
 
         Drive.Call(panel, "OnMouseEnter", EventArgs.Empty);
         Assert.Same(hover, picture.Image);
+        Assert.Equal(Blue, ((Bitmap)hover).GetPixel(16, 16).ToArgb());
         Assert.Equal(LinkBehavior.AlwaysUnderline, link.LinkBehavior);
         Drive.Call(panel, "OnMouseLeave", EventArgs.Empty);
         Assert.Same(image, picture.Image);
@@ -67,6 +69,7 @@ public class ImageControlTests
     {
         var panel = new ImageLinkPanel();
         Image image = Drive.Filled(32, 32, Color.Red);
+        panel.SetImage(image);
         panel.SetImage(image);
         var picture = (PictureBox)panel.Controls[0];
 

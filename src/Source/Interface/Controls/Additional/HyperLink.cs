@@ -491,6 +491,10 @@ public class ImageLinkPanel : System.Windows.Forms.Panel
 
     public void SetImage( Image value )
     {
+        if ( value == m_image )
+        {
+            return;
+        }
         ResetImage();
         m_image = value;
         m_disabledImage = ConvertImageToGrayscale( m_image );
@@ -530,6 +534,10 @@ public class ImageLinkPanel : System.Windows.Forms.Panel
 
     public void SetHoverImage( Image value )
     {
+        if ( value == m_highlightedImage )
+        {
+            return;
+        }
         ResetHoverImage();
         m_highlightedImage = value;
         m_pictureBoxInternal.Image = getImage();
