@@ -108,7 +108,8 @@ public class HotKeyControlTests
 
         box.SetSystemKey(Keys.F9);
         Drive.Type(box, Keys.F9);
-        Assert.Equal("Alt + F9", box.Text);
+        Assert.Equal("F9", box.Text);
+        Assert.Equal(Keys.F9, box.Hotkey.KeyData);
 
         Drive.Press(box, Keys.Control | Keys.ControlKey);
         Assert.Equal("Ctrl + ", box.Text);

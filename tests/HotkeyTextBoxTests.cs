@@ -72,7 +72,8 @@ public class HotkeyTextBoxTests
 
         box.AddSpecialPressed(Keys.F9);
         Drive.Type(box, Keys.F9);
-        Assert.Equal("Alt + F9", box.Text);
+        Assert.Equal("F9", box.Text);
+        Assert.Equal(Keys.F9, box.Hotkey.KeyData);
         box.Reset();
         Assert.Equal("None", box.Text);
         Assert.Equal(1, reset);

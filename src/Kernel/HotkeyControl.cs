@@ -671,7 +671,7 @@ public class HotkeyTextBox : TextBox {
         OnCleared( new EventArgs() );
         return;
     }
-    aq = new KeyEventArgs( Keys.Alt | e.KeyCode );
+    aq = new KeyEventArgs( e.KeyCode );
     GenerateHotkeyTestResult();
     OnHotkeyChange( aq );
   }

@@ -869,7 +869,7 @@ namespace SolleNix
 					OnTabOperation(new EventArgs());
 					break;
 				default:
-					hotkey = new KeyEventArgs(Keys.Alt | key.KeyCode);
+					hotkey = new KeyEventArgs(key.KeyCode);
 					VerifyKeys();
 					UpdateText(hotkey);
 					break;
