@@ -20,30 +20,30 @@ public class HotkeyTextBoxTests
 
         Drive.Type(box, Keys.A);
         Assert.False(box.IsValidHotkey);
-        Assert.Equal(Drive.GenericError("ModifierNeeded"), Drive.Error(box, "ax"));
+        Assert.Equal(Drive.GenericError("ModifierNeeded"), Drive.Error(box, "errorProvider"));
         Drive.Type(box, Keys.Shift | Keys.A);
-        Assert.Equal(Drive.GenericError("ShiftFunctionKey"), Drive.Error(box, "ax"));
+        Assert.Equal(Drive.GenericError("ShiftFunctionKey"), Drive.Error(box, "errorProvider"));
         Drive.Type(box, Keys.Control | Keys.C);
-        Assert.Equal(Drive.GenericError("KeyReservedForWindowsFunction"), Drive.Error(box, "ax"));
+        Assert.Equal(Drive.GenericError("KeyReservedForWindowsFunction"), Drive.Error(box, "errorProvider"));
         box.ReservedKeysRemove(Keys.Control | Keys.C);
         Drive.Type(box, Keys.Control | Keys.C);
         Assert.True(box.IsValidHotkey);
 
         box.ReservedKeysAdd(Keys.Control | Keys.B, "Taken by Bold");
         Drive.Type(box, Keys.Control | Keys.B);
-        Assert.Equal("Taken by Bold", Drive.Error(box, "ax"));
+        Assert.Equal("Taken by Bold", Drive.Error(box, "errorProvider"));
         box.AddErrorMessage(7, "Taken by the editor");
         box.ReservedKeysAdd(Keys.Control | Keys.E, 7);
         Drive.Type(box, Keys.Control | Keys.E);
-        Assert.Equal("Taken by the editor", Drive.Error(box, "ax"));
+        Assert.Equal("Taken by the editor", Drive.Error(box, "errorProvider"));
         Assert.Throws<ArgumentOutOfRangeException>(() => box.ReservedKeysAdd(Keys.Control | Keys.F, 8));
 
         box.AddErrorMessage(HotkeyTextBox.ErrorMessageID.ModifierNeeded, "Hold Ctrl");
         Drive.Type(box, Keys.A);
-        Assert.Equal("Hold Ctrl", Drive.Error(box, "ax"));
+        Assert.Equal("Hold Ctrl", Drive.Error(box, "errorProvider"));
         box.CtrlNeeded = false;
         Drive.Type(box, Keys.A);
-        Assert.Equal("", Drive.Error(box, "ax"));
+        Assert.Equal("", Drive.Error(box, "errorProvider"));
         box.UseDefaultModifierNeededCheck = false;
         Drive.Type(box, Keys.A);
         Assert.True(box.IsValidHotkey);

@@ -6,20 +6,20 @@ using System.Collections;
 
 public class HotkeyTextBox : TextBox {
   #region private members
-  bool ak = true;
-  bool al = true;
-  bool am = true;
-  bool an = true;
-  bool ao = true;
-  bool ap = true;
-  KeyEventArgs aq = new KeyEventArgs( Keys.None );
-  KeyEventArgs ar = new KeyEventArgs( Keys.None );
-  Hashtable at = new Hashtable();
-  Hashtable au = new Hashtable();
-  Hashtable av = new Hashtable();
-  Hashtable aw = new Hashtable();
-  ErrorProvider ax = null;
-  private Container ay = null;
+  bool handleErrors = true;
+  bool altNeeded = true;
+  bool handleAbort = true;
+  bool handleClear = true;
+  bool validHotkey = true;
+  bool useDefaultModifierNeededCheck = true;
+  KeyEventArgs hotkey = new KeyEventArgs( Keys.None );
+  KeyEventArgs lastValidHotkey = new KeyEventArgs( Keys.None );
+  Hashtable keyNames = new Hashtable();
+  Hashtable reservedKeys = new Hashtable();
+  Hashtable errorMessages = new Hashtable();
+  Hashtable specialPressedKeys = new Hashtable();
+  ErrorProvider errorProvider = null;
+  private Container components = null;
   #endregion
 
 
@@ -39,8 +39,8 @@ public class HotkeyTextBox : TextBox {
   /// Clean up any resources being used.
   /// </summary>
   protected override void Dispose( bool disposing ) {
-    if ( disposing && ( ay != null ) ) {
-      ay.Dispose();
+    if ( disposing && ( components != null ) ) {
+      components.Dispose();
     }
     base.Dispose( disposing );
   }
@@ -92,8 +92,8 @@ public class HotkeyTextBox : TextBox {
   }
 
   private void InitializeComponent() {
-    ax = new ErrorProvider();
-    ax.BlinkStyle = ErrorBlinkStyle.NeverBlink;
+    errorProvider = new ErrorProvider();
+    errorProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
     this.BackColor = Color.White;
     ReadOnly = true;
     Size = new Size( 48, 20 );
@@ -111,44 +111,44 @@ public class HotkeyTextBox : TextBox {
   #region Hotkey
 
   public bool IsValidHotkey {
-    get { return ( ao ); }
+    get { return ( validHotkey ); }
   }
   public bool CtrlNeeded {
-    get { return ( ak ); }
-    set { ak = value; }
+    get { return ( handleErrors ); }
+    set { handleErrors = value; }
   }
   public bool AltNeeded {
-    get { return ( al ); }
-    set { al = value; }
+    get { return ( altNeeded ); }
+    set { altNeeded = value; }
   }
   public bool ShiftNeeded {
-    get { return ( am ); }
-    set { am = value; }
+    get { return ( handleAbort ); }
+    set { handleAbort = value; }
   }
   /// <summary>
   /// True if Delete or Backspace clears the hotkey.
   /// </summary>
   public bool UseShiftPlusFunctionKey {
-    get { return an; }
-    set { an = value; }
+    get { return handleClear; }
+    set { handleClear = value; }
   }
 
   /// <summary>
   /// Converts a KeyEventArgs into a string that has a standard representation.
   /// </summary>
   public string KeyConvert( KeyEventArgs keyEvent ) {
-    string konvertited = "";
-    konvertited = ModifierKeysToString( keyEvent );
+    string converted = "";
+    converted = ModifierKeysToString( keyEvent );
     if ( !OnlyModifierKeys( keyEvent ) ) {
       string keyName = "";
-      if ( at.ContainsKey( keyEvent.KeyCode ) ) {
-        keyName = (string)at[keyEvent.KeyCode];
+      if ( keyNames.ContainsKey( keyEvent.KeyCode ) ) {
+        keyName = (string)keyNames[keyEvent.KeyCode];
       } else {
         keyName = keyEvent.KeyCode.ToString();
       }
-      konvertited += keyName;
+      converted += keyName;
     }
-    return konvertited;
+    return converted;
   }
   #endregion
 
@@ -156,42 +156,42 @@ public class HotkeyTextBox : TextBox {
   /// Name given to a specific key. Read from resource.
   /// </summary>
   private void KeyNameTableInitialize() {
-    at.Add( Keys.D0, "0" );
-    at.Add( Keys.D1, "1" );
-    at.Add( Keys.D2, "2" );
-    at.Add( Keys.D3, "3" );
-    at.Add( Keys.D4, "4" );
-    at.Add( Keys.D5, "5" );
-    at.Add( Keys.D6, "6" );
-    at.Add( Keys.D7, "7" );
-    at.Add( Keys.D8, "8" );
-    at.Add( Keys.D9, "9" );
-    at.Add( Keys.Decimal, "." );
-    at.Add( Keys.Add, "+" );
-    at.Add( Keys.Subtract, "-" );
-    at.Add( Keys.Multiply, "*" );
-    at.Add( Keys.Divide, "/" );
-    at.Add( Keys.OemBackslash, @"\" );
-    at.Add( Keys.Oem6, "]" );
-    at.Add( Keys.Oemcomma, "," );
-    at.Add( Keys.OemMinus, "-" );
-    at.Add( Keys.Oem4, "[" );
-    at.Add( Keys.OemPeriod, "." );
-    at.Add( Keys.Oem5, "|" );
-    at.Add( Keys.Oemplus, "+" );
-    at.Add( Keys.OemQuestion, "?" );
-    at.Add( Keys.Oem7, "\"" );
-    at.Add( Keys.Oem1, ";" );
-    at.Add( Keys.Oemtilde, "~" );
+    keyNames.Add( Keys.D0, "0" );
+    keyNames.Add( Keys.D1, "1" );
+    keyNames.Add( Keys.D2, "2" );
+    keyNames.Add( Keys.D3, "3" );
+    keyNames.Add( Keys.D4, "4" );
+    keyNames.Add( Keys.D5, "5" );
+    keyNames.Add( Keys.D6, "6" );
+    keyNames.Add( Keys.D7, "7" );
+    keyNames.Add( Keys.D8, "8" );
+    keyNames.Add( Keys.D9, "9" );
+    keyNames.Add( Keys.Decimal, "." );
+    keyNames.Add( Keys.Add, "+" );
+    keyNames.Add( Keys.Subtract, "-" );
+    keyNames.Add( Keys.Multiply, "*" );
+    keyNames.Add( Keys.Divide, "/" );
+    keyNames.Add( Keys.OemBackslash, @"\" );
+    keyNames.Add( Keys.Oem6, "]" );
+    keyNames.Add( Keys.Oemcomma, "," );
+    keyNames.Add( Keys.OemMinus, "-" );
+    keyNames.Add( Keys.Oem4, "[" );
+    keyNames.Add( Keys.OemPeriod, "." );
+    keyNames.Add( Keys.Oem5, "|" );
+    keyNames.Add( Keys.Oemplus, "+" );
+    keyNames.Add( Keys.OemQuestion, "?" );
+    keyNames.Add( Keys.Oem7, "\"" );
+    keyNames.Add( Keys.Oem1, ";" );
+    keyNames.Add( Keys.Oemtilde, "~" );
     string localizedString = ResourceStrings.resourceManager.GetString( "Key.Ctrl");
-    at.Add( Keys.ControlKey, localizedString );
+    keyNames.Add( Keys.ControlKey, localizedString );
     localizedString = ResourceStrings.resourceManager.GetString( "Key.Alt" );
-    at.Add( Keys.Menu, localizedString );
+    keyNames.Add( Keys.Menu, localizedString );
 
     localizedString = ResourceStrings.resourceManager.GetString( "Key.Shift" );
-    at.Add( Keys.ShiftKey, localizedString );
+    keyNames.Add( Keys.ShiftKey, localizedString );
     localizedString = ResourceStrings.resourceManager.GetString( "Key.None" );
-    at.Add( Keys.None, localizedString );
+    keyNames.Add( Keys.None, localizedString );
   }
 
   /// <summary>
@@ -199,13 +199,13 @@ public class HotkeyTextBox : TextBox {
   /// </summary>
   private void GenericErrorMessageTableInitialize() {
     string localizedString = ResourceStrings.resourceManager.GetString( "GenericError.ModifierNeeded" );
-    av.Add( ErrorMessageID.ModifierNeeded, localizedString );
+    errorMessages.Add( ErrorMessageID.ModifierNeeded, localizedString );
 
     localizedString = ResourceStrings.resourceManager.GetString( "GenericError.ShiftFunctionKey" );
-    av.Add( ErrorMessageID.ShiftFunctionKey, localizedString );
+    errorMessages.Add( ErrorMessageID.ShiftFunctionKey, localizedString );
 
     localizedString = ResourceStrings.resourceManager.GetString( "GenericError.KeyReservedForWindowsFunction" );
-    av.Add( ErrorMessageID.KeyReservedForWindowsFunction, localizedString );
+    errorMessages.Add( ErrorMessageID.KeyReservedForWindowsFunction, localizedString );
   }
 
   /// <summary>
@@ -345,23 +345,23 @@ public class HotkeyTextBox : TextBox {
   /// Should the standard "ModifierNeeded" be used if no modifier and Hotkey not in standard list.
   /// </summary>
   public bool UseDefaultModifierNeededCheck {
-    get { return ap; }
-    set { ap = value; }
+    get { return useDefaultModifierNeededCheck; }
+    set { useDefaultModifierNeededCheck = value; }
   }
 
   /// <summary>
   /// The hotkey shown by the control.
   /// </summary>
   public KeyEventArgs Hotkey {
-    get { return new KeyEventArgs( aq.KeyData ); }
+    get { return new KeyEventArgs( hotkey.KeyData ); }
     set {
       if ( value == null ) {
         throw new System.ArgumentNullException( "Hotkey" );
       }
-      aq = new KeyEventArgs( value.KeyData );
-      ar = new KeyEventArgs( value.KeyData );
+      hotkey = new KeyEventArgs( value.KeyData );
+      lastValidHotkey = new KeyEventArgs( value.KeyData );
       GenerateHotkeyTestResult();
-      OnHotkeyChange( aq );
+      OnHotkeyChange( hotkey );
     }
   }
 
@@ -374,7 +374,7 @@ public class HotkeyTextBox : TextBox {
   /// Set a display message for a specified <see cref="Keys"/>
   /// </summary>
   public void KeyNameAdd( Keys keyCode, string name ) {
-    at[keyCode] = name;
+    keyNames[keyCode] = name;
   }
 
   /// <summary>
@@ -384,7 +384,7 @@ public class HotkeyTextBox : TextBox {
   /// Specifies the Key is reserved for a windows function
   /// </remarks>
   public void ReservedKeysAdd( Keys keyCode ) {
-    au[keyCode] = ErrorMessageID.KeyReservedForWindowsFunction;
+    reservedKeys[keyCode] = ErrorMessageID.KeyReservedForWindowsFunction;
   }
 
   /// <summary>
@@ -394,7 +394,7 @@ public class HotkeyTextBox : TextBox {
   /// Specifies the message to display if pressed
   /// </remarks>
   public void ReservedKeysAdd( Keys keyCode, string cause ) {
-    au[keyCode] = cause;
+    reservedKeys[keyCode] = cause;
   }
 
   /// <summary>
@@ -403,14 +403,14 @@ public class HotkeyTextBox : TextBox {
   /// <param name="keyCode"></param>
   /// <param name="genericMessageIdentifier"></param>
   public void ReservedKeysAdd( Keys keyCode, int genericMessageIdentifier ) {
-    if ( !av.ContainsKey( genericMessageIdentifier ) ) {
+    if ( !errorMessages.ContainsKey( genericMessageIdentifier ) ) {
       throw new System.ArgumentOutOfRangeException( "genericMessageIdentifier", genericMessageIdentifier, "Identifier does not exist in the generic message table" );
     }
-    au[keyCode] = genericMessageIdentifier;
+    reservedKeys[keyCode] = genericMessageIdentifier;
   }
 
   public void AddSpecialPressed( Keys keyCode ) {
-    aw[keyCode] = true;
+    specialPressedKeys[keyCode] = true;
   }
 
   /// <summary>
@@ -433,11 +433,11 @@ public class HotkeyTextBox : TextBox {
     if ( genericErrorMessage.Length == 0 ) {
       throw new ArgumentException( "The error message can't be empty", genericErrorMessage );
     }
-    av[identifier] = genericErrorMessage;
+    errorMessages[identifier] = genericErrorMessage;
   }
 
   /// <summary>
-  /// Adds a new Key error message pare, or an overwrite for an existing Key/New Message pair
+  /// Adds a new Key error message pare, or handleClear overwrite for handleClear existing Key/New Message pair
   /// </summary>
   /// <param name="key">enum type <see cref="ErrorMessageID"></see>for key</param>
   /// <param name="genericErrorMessage">The message to display</param>
@@ -453,15 +453,15 @@ public class HotkeyTextBox : TextBox {
     if ( genericErrorMessage.Length == 0 ) {
       throw new ArgumentException( "The error message can't be empty", genericErrorMessage );
     }
-    av[key] = genericErrorMessage;
+    errorMessages[key] = genericErrorMessage;
   }
 
   /// <summary>
   /// Resets control.
   /// </summary>
   public void Reset() {
-    ao = true;
-    aq = new KeyEventArgs( Keys.None );
+    validHotkey = true;
+    hotkey = new KeyEventArgs( Keys.None );
     OnHotkeyChange( new KeyEventArgs( Keys.None ) );
     OnResetPerformed( new EventArgs() );
   }
@@ -471,8 +471,8 @@ public class HotkeyTextBox : TextBox {
   /// </summary>
   /// removes the pattern added with ReservedKeysAdd
   public void ReservedKeysRemove( Keys keyCode ) {
-    if ( au.ContainsKey( keyCode ) ) {
-      au.Remove( keyCode );
+    if ( reservedKeys.ContainsKey( keyCode ) ) {
+      reservedKeys.Remove( keyCode );
     }
   }
 
@@ -491,31 +491,31 @@ public class HotkeyTextBox : TextBox {
 
   public bool IHate_F11F12( KeyEventArgs keyEvent ) {
     bool isKeyDown = true;
-    return aw.Contains( keyEvent.KeyData ) && (bool)aw[keyEvent.KeyData] == isKeyDown;
+    return specialPressedKeys.Contains( keyEvent.KeyData ) && (bool)specialPressedKeys[keyEvent.KeyData] == isKeyDown;
   }
 
   private string ModifierKeysToString( KeyEventArgs keyEvent ) {
     string modifiers = "";
 
     if ( keyEvent.Control ) {
-      if ( at.ContainsKey( Keys.ControlKey ) ) {
-        modifiers += (string)at[Keys.ControlKey];
+      if ( keyNames.ContainsKey( Keys.ControlKey ) ) {
+        modifiers += (string)keyNames[Keys.ControlKey];
       } else {
         modifiers += Keys.ControlKey.ToString();
       }
     }
 
     if ( keyEvent.Alt ) {
-      if ( at.ContainsKey( Keys.Menu ) ) {
-        modifiers += (string)at[Keys.Menu];
+      if ( keyNames.ContainsKey( Keys.Menu ) ) {
+        modifiers += (string)keyNames[Keys.Menu];
       } else {
         modifiers += Keys.Menu.ToString();
       }
     }
 
     if ( keyEvent.Shift ) {
-      if ( at.ContainsKey( Keys.ShiftKey ) ) {
-        modifiers += (string)at[Keys.ShiftKey];
+      if ( keyNames.ContainsKey( Keys.ShiftKey ) ) {
+        modifiers += (string)keyNames[Keys.ShiftKey];
       } else {
         modifiers += Keys.ShiftKey.ToString();
       }
@@ -529,12 +529,12 @@ public class HotkeyTextBox : TextBox {
   #region event handling
 
   private void NewHotkey( object sender, KeyEventArgs e ) {
-    ao = false;
-    ax.SetError( this, "" );
+    validHotkey = false;
+    errorProvider.SetError( this, "" );
 
     if ( !IHate_F11F12( e ) ) {
-      aq = new KeyEventArgs( e.KeyData );
-      OnHotkeyChange( aq );
+      hotkey = new KeyEventArgs( e.KeyData );
+      OnHotkeyChange( hotkey );
     }
 
     e.Handled = true;
@@ -547,8 +547,8 @@ public class HotkeyTextBox : TextBox {
       ProcessFunctionKey( e );
     } else if ( e.Modifiers == Keys.None ) {
       GenerateHotkeyTestResult();
-      if ( ao ) {
-        OnHotkeyPressed( new KeyEventArgs( aq.KeyData ) );
+      if ( validHotkey ) {
+        OnHotkeyPressed( new KeyEventArgs( hotkey.KeyData ) );
       }
     }
 
@@ -560,11 +560,11 @@ public class HotkeyTextBox : TextBox {
   }
 
   private void CheckValidHotkey( object sender, EventArgs e ) {
-    if ( OnlyModifierKeys( aq ) ) {
+    if ( OnlyModifierKeys( hotkey ) ) {
       Reset();
     }
-    if ( ao ) {
-      ar = new KeyEventArgs( aq.KeyData );
+    if ( validHotkey ) {
+      lastValidHotkey = new KeyEventArgs( hotkey.KeyData );
     }
   }
 
@@ -573,7 +573,7 @@ public class HotkeyTextBox : TextBox {
   }
 
   private void CheckModifierPressed( KeyEventArgs e ) {
-    if ( OnlyModifierKeys( e ) && OnlyModifierKeys( aq ) ) {
+    if ( OnlyModifierKeys( e ) && OnlyModifierKeys( hotkey ) ) {
       if ( e.Modifiers != Keys.None ) {
         this.Text = ModifierKeysToString( e );
       } else {
@@ -583,21 +583,21 @@ public class HotkeyTextBox : TextBox {
   }
 
   private bool GenerateHotkeyTestResult() {
-    ao = false;
+    validHotkey = false;
     string status = "";
-    ax.SetError( this, "" );
+    errorProvider.SetError( this, "" );
 
-    if ( aq.KeyData == Keys.None ) {
-      ao = true;
-    } else if ( au.Contains( aq.KeyData ) ) {
-      if ( au[aq.KeyData] is int || au[aq.KeyData] is ErrorMessageID ) {
-        status = (string)av[au[aq.KeyData]];
-      } else if ( au[aq.KeyData] is string ) {
-        status = (string)au[aq.KeyData];
+    if ( hotkey.KeyData == Keys.None ) {
+      validHotkey = true;
+    } else if ( reservedKeys.Contains( hotkey.KeyData ) ) {
+      if ( reservedKeys[hotkey.KeyData] is int || reservedKeys[hotkey.KeyData] is ErrorMessageID ) {
+        status = (string)errorMessages[reservedKeys[hotkey.KeyData]];
+      } else if ( reservedKeys[hotkey.KeyData] is string ) {
+        status = (string)reservedKeys[hotkey.KeyData];
       }
     } else {
-      if ( aq.KeyCode != Keys.ShiftKey && aq.Modifiers == Keys.Shift ) {
-        switch ( aq.KeyCode ) {
+      if ( hotkey.KeyCode != Keys.ShiftKey && hotkey.Modifiers == Keys.Shift ) {
+        switch ( hotkey.KeyCode ) {
           case Keys.F1:
           case Keys.F2:
           case Keys.F3:
@@ -622,27 +622,27 @@ public class HotkeyTextBox : TextBox {
           case Keys.F22:
           case Keys.F23:
           case Keys.F24:
-            ao = true;
+            validHotkey = true;
             break;
           default:
-            status = (string)av[ErrorMessageID.ShiftFunctionKey];
+            status = (string)errorMessages[ErrorMessageID.ShiftFunctionKey];
             break;
         }
-      } else if ( aq.Modifiers == Keys.None && ap ) {
-        status = (string)av[ErrorMessageID.ModifierNeeded];
-      } else if ( !OnlyModifierKeys( aq ) ) {
-        ao = true;
+      } else if ( hotkey.Modifiers == Keys.None && useDefaultModifierNeededCheck ) {
+        status = (string)errorMessages[ErrorMessageID.ModifierNeeded];
+      } else if ( !OnlyModifierKeys( hotkey ) ) {
+        validHotkey = true;
       }
     }
 
-    if ( !ao ) {
+    if ( !validHotkey ) {
       SelectAll();
     }
     if ( CtrlNeeded ) {
-      ax.SetError( this, status );
+      errorProvider.SetError( this, status );
     }
 
-    return ao;
+    return validHotkey;
   }
 
   private void ProcessFunctionKey( KeyEventArgs e ) {
@@ -650,9 +650,9 @@ public class HotkeyTextBox : TextBox {
       case Keys.Back:
       case Keys.Delete:
         if ( UseShiftPlusFunctionKey ) {
-          aq = new KeyEventArgs( Keys.None );
+          hotkey = new KeyEventArgs( Keys.None );
           GenerateHotkeyTestResult();
-          OnHotkeyChange( aq );
+          OnHotkeyChange( hotkey );
         }
         OnHotkeyReleased( new KeyEventArgs( Keys.None ) );
         return;
@@ -664,16 +664,16 @@ public class HotkeyTextBox : TextBox {
         return;
       case Keys.Escape:
         if ( ShiftNeeded ) {
-          aq = new KeyEventArgs( ar.KeyData );
+          hotkey = new KeyEventArgs( lastValidHotkey.KeyData );
           GenerateHotkeyTestResult();
-          OnHotkeyChange( aq );
+          OnHotkeyChange( hotkey );
         }
         OnCleared( new EventArgs() );
         return;
     }
-    aq = new KeyEventArgs( e.KeyCode );
+    hotkey = new KeyEventArgs( e.KeyCode );
     GenerateHotkeyTestResult();
-    OnHotkeyChange( aq );
+    OnHotkeyChange( hotkey );
   }
   #endregion
 
