@@ -137,8 +137,7 @@ public class HotkeyTextBox : TextBox {
   /// Converts a KeyEventArgs into a string that has a standard representation.
   /// </summary>
   public string KeyConvert( KeyEventArgs keyEvent ) {
-    string converted = "";
-    converted = ModifierKeysToString( keyEvent );
+    string converted = ModifierKeysToString( keyEvent );
     if ( !OnlyModifierKeys( keyEvent ) ) {
       string keyName = "";
       if ( keyNames.ContainsKey( keyEvent.KeyCode ) ) {
@@ -490,8 +489,7 @@ public class HotkeyTextBox : TextBox {
   }
 
   public bool IHate_F11F12( KeyEventArgs keyEvent ) {
-    bool isKeyDown = true;
-    return specialPressedKeys.Contains( keyEvent.KeyData ) && (bool)specialPressedKeys[keyEvent.KeyData] == isKeyDown;
+    return specialPressedKeys.Contains( keyEvent.KeyData ) && (bool)specialPressedKeys[keyEvent.KeyData];
   }
 
   private string ModifierKeysToString( KeyEventArgs keyEvent ) {

@@ -275,9 +275,7 @@ namespace SolleNix
 		/// </example>
 		public string GetHotkeyString(KeyEventArgs key)
 		{		
-			string combination = "";
-
-			combination = BuildControlCombination(key);
+			string combination = BuildControlCombination(key);
 
 			if(!IsModifierKey(key))
 			{
@@ -644,8 +642,7 @@ namespace SolleNix
 		/// <remarks>This method is used internally during key events.</remarks>
 		public bool IsSystemKey(KeyEventArgs e)
 		{
-			bool val=true;
-			return systemTable.Contains(e.KeyData) && (bool)systemTable[e.KeyData] == val;
+			return systemTable.Contains(e.KeyData) && (bool)systemTable[e.KeyData];
 		}
 
 		private string BuildControlCombination(KeyEventArgs key)
@@ -839,8 +836,7 @@ namespace SolleNix
 
 		private void ProcessSpecialKeys(KeyEventArgs key)
 		{
-			Keys k = key.KeyCode;
-			switch(k)
+			switch(key.KeyCode)
 			{
 				case Keys.Escape:
 					if(HandleAbort)

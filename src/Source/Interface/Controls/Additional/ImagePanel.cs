@@ -184,8 +184,8 @@ public class WatermarkPanel : System.Windows.Forms.UserControl
     {
         System.Diagnostics.Debug.Assert (false, "WatermarkImageLocation.Tiled has been marked as deprecated !");
 
-        int number_x_tiled = (int)System.Math.Ceiling(((double)this.ClientRectangle.Width) / ((double)_image.Width));
-        int number_y_tiled = (int)System.Math.Ceiling(((double)this.ClientRectangle.Height) / ((double)_image.Height));
+        int number_x_tiled = (int)System.Math.Ceiling((double)this.ClientRectangle.Width / _image.Width);
+        int number_y_tiled = (int)System.Math.Ceiling((double)this.ClientRectangle.Height / _image.Height);
 
         for (int y=0; y<number_y_tiled; ++y)
         {
