@@ -542,7 +542,7 @@ public class HotkeyTextBox : TextBox {
     CheckModifierPressed( e );
 
     if ( IHate_F11F12( e ) ) {
-      ProcessFunctionKey( e );
+      ProcessSpecialPressedKey( e );
     } else if ( e.Modifiers == Keys.None ) {
       GenerateHotkeyTestResult();
       if ( validHotkey ) {
@@ -643,7 +643,7 @@ public class HotkeyTextBox : TextBox {
     return validHotkey;
   }
 
-  private void ProcessFunctionKey( KeyEventArgs e ) {
+  private void ProcessSpecialPressedKey( KeyEventArgs e ) {
     switch ( e.KeyCode ) {
       case Keys.Back:
       case Keys.Delete:

@@ -497,7 +497,7 @@ public class ImageLinkPanel : System.Windows.Forms.Panel
         }
         ResetImage();
         m_image = value;
-        m_disabledImage = ConvertImageToGrayscale( m_image );
+        m_disabledImage = ConvertImageToSemiTransparent( m_image );
         m_pictureBoxInternal.Image = getImage();
         UpdateImageWidthAndLinkAndLocation();
     }
@@ -663,7 +663,7 @@ public class ImageLinkPanel : System.Windows.Forms.Panel
     }
 
     // Create a semi-transparent copy of the image for the disabled state.
-    private Image ConvertImageToGrayscale(Image ImageColor) 
+    private Image ConvertImageToSemiTransparent(Image ImageColor) 
     {
         if ( ImageColor == null )
         {
